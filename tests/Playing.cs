@@ -23,6 +23,7 @@ public abstract class Playing
         File.Delete("PlayerPrefs.txt");
         Console.SetOut(output);
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + FreePort());
+        UnityEngine.Random.source = new System.Random();
     }
 
     protected static int FreePort()
@@ -41,6 +42,11 @@ public abstract class Playing
         foreach (var command in commands)
             Program.Run(command);
     }
+
+    /// <summary>How many lines of the output hold this text.</summary>
+    protected int Lines(string text) => output.ToString().Split('\n').Count(line => line.Contains(text));
+
+    protected static Vector3 PlayerAt => MainScene.player.transform.position;
 
     protected static GameObject Find(string name) => Engine.objects.First(o => o.name == name);
 
