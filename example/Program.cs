@@ -60,8 +60,9 @@ public static class Program
             case "hit":
                 touched = new GameObject(words[1]);
                 touched.AddComponent<Collider>();
-                player.SendMessage("OnCollisionEnter", new Collision { gameObject = touched });
-                player.SendMessage("OnCollisionStay", new Collision { gameObject = touched });
+                var collision = new Collision { gameObject = touched };
+                player.SendMessage("OnCollisionEnter", collision);
+                player.SendMessage("OnCollisionStay", collision);
                 break;
             case "leave":
                 player.SendMessage("OnCollisionExit", new Collision { gameObject = touched });

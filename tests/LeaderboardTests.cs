@@ -28,10 +28,10 @@ public class LeaderboardTests : Playing
             Prefs("username=ann");
             Program.Load();
             Play("hit Block", "step 120", "hit Crate");
-            string ann = "ann: " + (int)MainScene.player.transform.position.x;
+            string ann = "ann: " + (int)PlayerAt.x;
             Prefs("username=bob");
             Play("key B", "step 240", "hit Crate", "click HScoreButton");
-            string bob = "bob: " + (int)MainScene.player.transform.position.x;
+            string bob = "bob: " + (int)PlayerAt.x;
             const string none = "No data or Wi-Fi is off.";
             Assert.Equal(new[] { bob, ann, none, none, none }, Slots());
             Assert.True(Shown("HScorePanel"));
