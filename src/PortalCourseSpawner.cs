@@ -26,8 +26,9 @@ public class PortalCourseSpawner : MonoBehaviour
     {
         //starts the timer to spawn a block
         timeToSpawn -= Time.deltaTime;
-        // This grows per frame, not per second, so the speed-up depends on frame rate.
-        timetoSpanD += 0.00005f;
+        // This grows per frame, not per second, so the speed-up depends on frame rate. It stops at
+        // 0.25 so that the spawn interval stays above zero.
+        timetoSpanD = Mathf.Min(timetoSpanD + 0.00005f, 0.25f);
         if (timeToSpawn <= 0)
         {
             GameObject lastBlock; // the last planted block. if u spawn a block vertically always set this to your block.
@@ -41,7 +42,7 @@ public class PortalCourseSpawner : MonoBehaviour
                 // The gap shifts the running rotation by 135 before this step's tilt is added.
                 rotation += 135;
             }
-            else if (UnityEngine.Random.Range(0, 20) > 8 && UnityEngine.Random.Range(0, 20) < 13)
+            else if (UnityEngine.Random.Range(0, 20) is > 8 and < 13)
             {
                 // The int overload excludes the max, so indices 2 to 12 are used and block needs
                 // at least 13 entries.
@@ -103,7 +104,7 @@ public class PortalCourseSpawner : MonoBehaviour
             currentX += spacing;
             timeToSpawn = 0.35f;
             // The interval shrinks as timetoSpanD grows; after 2000 frames it is 0.35 - (0.05 +
-            // 0.1) = 0.2 s.
+            // 0.1) = 0.2 s, and from 4000 frames on 0.1 s.
             timeToSpawn -= timetoSpanD;
         }
         timeToDelete -= Time.deltaTime;

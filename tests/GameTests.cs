@@ -309,8 +309,8 @@ public class GameTests : Playing
     public void CourseLaysGapsBuildingsAndLoopsTurnedByTheRunningRotation()
     {
         // A gap with a level roll, the last building (block12) rolled down, then a plain block with a loop.
-        UnityEngine.Random.source = new Draws(15, 0, 0, 0, 10, 12, 12, 0, -1, 0, 0, 6);
         Program.Load();
+        UnityEngine.Random.source = new Draws(15, 0, 0, 0, 10, 12, 0, -1, 0, 0, 6);
         Play("step 60");
         Assert.Equal(new[]
         {
@@ -326,13 +326,19 @@ public class GameTests : Playing
     [Fact]
     public void CourseSpawnsFasterAsTheRunGoesOn()
     {
-        UnityEngine.Random.source = new Draws();
         Program.Load();
+        UnityEngine.Random.source = new Draws();
         Play("step 300");
         int early = Course().Length;
         Play("hit Battery", "hit Battery", "hit Battery", "hit Battery", "step 1500");
         int before = Course().Length;
         Play("step 300");
         Assert.True(Course().Length - before > early + 4, $"{early} then {Course().Length - before}");
+        // Past 6000 frames the interval stays at 0.1 s: a plain block every 6 frames, not every frame.
+        for (int i = 0; i < 25; i++)
+            Play("hit Battery", "step 200");
+        before = Course().Length;
+        Play("step 300");
+        Assert.Equal(50, Course().Length - before);
     }
 }
