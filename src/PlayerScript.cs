@@ -62,21 +62,21 @@ public class PlayerScript : MonoBehaviour {
 
     public GameObject Shield;
     bool invisible;
-    float[] lenghtTime = new float[4]; //sheld, invisi, laser, batt
+    float[] lengthTime = new float[4]; //sheld, invisi, laser, batt
     public Text Spower;
     bool doubleBattery, autoShoot;
      float timeToShowSpower = 1.8F;
      /// <summary>
-     /// Same index order as lenghtTime, with stored counts under the keys shield, invisible, laser
+     /// Same index order as lengthTime, with stored counts under the keys shield, invisible, laser
      /// and batt.
      /// </summary>
      int[] amountsVal = new int[4];
      public Text goldT;
-     int n = 1;
+     int goldMultiple = 1;
      float timeToShowGold = 1.8F;
-     bool gadded;
+     bool goldAdded;
      public Text firstText;
-     float fisrtVisit = 8F;
+     float firstVisit = 8F;
      public GameObject FirstV;
      Vector3 fp;
      Vector3 lp;
@@ -157,7 +157,7 @@ public class PlayerScript : MonoBehaviour {
         // Shield/invisible/laser
         for (int x = 0; x < 4; x++)
         {
-            lenghtTime[x] = 10F;
+            lengthTime[x] = 10F;
         }
 
         amountsVal[0] = PlayerPrefs.GetInt("shield");
@@ -344,7 +344,7 @@ public class PlayerScript : MonoBehaviour {
             Physics.gravity = gravityNum[gravityIndex];
            
 
-            StartCoroutine(Example());
+            StartCoroutine(TurnOver());
             
             Time.timeScale = 1;
 
@@ -497,33 +497,33 @@ public class PlayerScript : MonoBehaviour {
 
         // Each power-up counts down 10 s while active. When inactive or expired, its timer resets
         // to 10 and the effect turns off, so every activation gets the full 10 s.
-        if(Shield.activeSelf && lenghtTime[0] > 0F){
-            lenghtTime[0] -= Time.deltaTime;
+        if(Shield.activeSelf && lengthTime[0] > 0F){
+            lengthTime[0] -= Time.deltaTime;
         }else{
-            lenghtTime[0] = 10F;
+            lengthTime[0] = 10F;
             Shield.SetActive(false);
         }
 
-        if(invisible && lenghtTime[1] >0F){
-            lenghtTime[1] -= Time.deltaTime;
+        if(invisible && lengthTime[1] >0F){
+            lengthTime[1] -= Time.deltaTime;
         }else{
-            lenghtTime[1] = 10F;
+            lengthTime[1] = 10F;
             invisible = false;
         }
 
         // While active, the laser fires every frame. Shoot throttles its sound.
-        if(autoShoot && lenghtTime[2] >0F){
-            lenghtTime[2] -= Time.deltaTime;
+        if(autoShoot && lengthTime[2] >0F){
+            lengthTime[2] -= Time.deltaTime;
             Shoot();
         }else{
-            lenghtTime[2] = 10F;
+            lengthTime[2] = 10F;
             autoShoot = false;
         }
 
-        if(doubleBattery && lenghtTime[3] >0F){
-            lenghtTime[3] -= Time.deltaTime;
+        if(doubleBattery && lengthTime[3] >0F){
+            lengthTime[3] -= Time.deltaTime;
         }else{
-            lenghtTime[3] = 10F;
+            lengthTime[3] = 10F;
             doubleBattery = false;
         }
 
@@ -536,41 +536,41 @@ public class PlayerScript : MonoBehaviour {
             }
         }
 
-        // Pays 25 gold once per 50 units of X. n is the next multiple: crossing x = 100 with n = 2
-        // pays and sets n to 3, so the next payout is at 150.
-        if(transform.position.x >= 50 * n ){
+        // Pays 25 gold once per 50 units of X. goldMultiple is the next multiple: crossing x = 100
+        // with goldMultiple 2 pays and sets it to 3, so the next payout is at 150.
+        if(transform.position.x >= 50 * goldMultiple ){
             
             PlayerPrefs.SetInt("Gold", PlayerPrefs.GetInt("Gold",0)+25 );
-            n++;
-            gadded = true;
+            goldMultiple++;
+            goldAdded = true;
         }
         // Every frame without a message resets this timer to 0.8, so a gold message in practice
         // shows for about 0.8 s rather than the initial 1.8 s.
         timeToShowGold -= Time.deltaTime;
-        if(timeToShowGold >0 && gadded ){
+        if(timeToShowGold >0 && goldAdded ){
             goldT.text = "25 Gold blocks recieved" ;
         }else{
             goldT.text = string.Empty ;
             timeToShowGold = 0.8F;
-            gadded = false;
+            goldAdded = false;
         }
 
         // The tutorial run counts down 8 s showing four 2 s hints. It then stores firstVisit as 0,
         // so later runs skip it and start with 4 batteries, not 5.
         if(PlayerPrefs.GetFloat("firstVisit") == 1){
-            fisrtVisit -= Time.deltaTime;
-            if(fisrtVisit < 0){
+            firstVisit -= Time.deltaTime;
+            if(firstVisit < 0){
                 PlayerPrefs.SetFloat("firstVisit",0F);
                 FirstV.SetActive(false);
             }else{
                 FirstV.SetActive(true);
-                if(fisrtVisit > 6 ){
+                if(firstVisit > 6 ){
                     firstText.text = "Swipe horizontally to move horizontally" ;
-                }else if(fisrtVisit > 4 ){
+                }else if(firstVisit > 4 ){
                     firstText.text = "Swipe up to jump" ;
-                }else if(fisrtVisit > 2 ){
+                }else if(firstVisit > 2 ){
                     firstText.text = "Swipe down to switch gravity     " ;
-                }else if(fisrtVisit > 0.1F ){
+                }else if(firstVisit > 0.1F ){
                     firstText.text = "Tap buttons for upgrades" ;
                 }
             }
@@ -719,7 +719,7 @@ public class PlayerScript : MonoBehaviour {
 
     /// <summary>
     /// Works only while running. It flips gravity to the opposite side and pushes the player by
-    /// (0,150,0), then Example turns the body over.
+    /// (0,150,0), then TurnOver turns the body over.
     /// </summary>
     public void SwitchGravity()
     {
@@ -738,7 +738,7 @@ public class PlayerScript : MonoBehaviour {
             Physics.gravity = gravityNum[gravityIndex];
             
 
-            StartCoroutine(Example());
+            StartCoroutine(TurnOver());
             Time.timeScale = 1;
             timeToJump = 0.50F;
         }
@@ -864,7 +864,7 @@ public class PlayerScript : MonoBehaviour {
     /// time. It forces timeScale to 0.8 on every step, overriding the value Update sets from
     /// gameStatus until the turn ends.
     /// </summary>
-    IEnumerator Example() {
+    IEnumerator TurnOver() {
         for (int i = 0; i < 24; i++) {
             Time.timeScale = 0.8F;
             transform.Rotate(7.5F,0,0);
