@@ -396,7 +396,7 @@ public class PlayerScript : MonoBehaviour {
             
             Rigidbody bulletInstance;
         
-            bulletInstance = Instantiate(bullet, new Vector3(transform.position.x+0.3f,transform.position.y, transform.position.z), Quaternion.identity) as Rigidbody;
+            bulletInstance = Instantiate(bullet, new Vector3(transform.position.x+0.3f,transform.position.y, transform.position.z), Quaternion.identity);
             bulletInstance.velocity = new Vector3(30,0,0);
             if(PlayerPrefs.GetInt("Sound") ==1 ){
                 AudioSource aud = GetComponent<AudioSource>();
