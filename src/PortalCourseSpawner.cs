@@ -11,8 +11,8 @@ public class PortalCourseSpawner : MonoBehaviour
     private float spacing = 2.4f;
     private float timeToSpawn = 0.15f;
     private float currentX = 2.8f;
-    private float timetoSpanD = 0.05f;
-    private int maxblocksF = 0;
+    private float timeToSpawnDecrease = 0.05f;
+    private int levelRolls = 0;
 
     private float timeToDelete = 3;
 
@@ -28,7 +28,7 @@ public class PortalCourseSpawner : MonoBehaviour
         timeToSpawn -= Time.deltaTime;
         // This grows per frame, not per second, so the speed-up depends on frame rate. It stops at
         // 0.25 so that the spawn interval stays above zero.
-        timetoSpanD = Mathf.Min(timetoSpanD + 0.00005f, 0.25f);
+        timeToSpawnDecrease = Mathf.Min(timeToSpawnDecrease + 0.00005f, 0.25f);
         if (timeToSpawn <= 0)
         {
             GameObject lastBlock; // the last planted block. if u spawn a block vertically always set this to your block.
@@ -77,7 +77,7 @@ public class PortalCourseSpawner : MonoBehaviour
                 {
                     rotation -= 45;
                 }
-                else if(maxblocksF > 2)
+                else if(levelRolls > 2)
                 {
                     //if you don't go up of down it surves as a randomiser for the next one.
                     rotationIndex = (UnityEngine.Random.Range(0, 2));
@@ -89,13 +89,13 @@ public class PortalCourseSpawner : MonoBehaviour
                     {
                         rotation -= 45;
                     }
-                    // maxblocksF counts level rolls since the last forced tilt; the fourth such
+                    // levelRolls counts the level rolls since the last forced tilt; the fourth such
                     // roll tilts instead.
-                    maxblocksF = 0;
+                    levelRolls = 0;
                 }
                 else
                 {
-                    maxblocksF++;
+                    levelRolls++;
                 }
             }
             // rotation is a running total, so each piece gets the sum of all tilts so far, not
@@ -103,14 +103,14 @@ public class PortalCourseSpawner : MonoBehaviour
             lastBlock.transform.Rotate(new Vector3(rotation, 0, 0));
             currentX += spacing;
             timeToSpawn = 0.35f;
-            // The interval shrinks as timetoSpanD grows; after 2000 frames it is 0.35 - (0.05 +
-            // 0.1) = 0.2 s, and from 4000 frames on 0.1 s.
-            timeToSpawn -= timetoSpanD;
+            // The interval shrinks as timeToSpawnDecrease grows; after 2000 frames it is
+            // 0.35 - (0.05 + 0.1) = 0.2 s, and from 4000 frames on 0.1 s.
+            timeToSpawn -= timeToSpawnDecrease;
         }
         timeToDelete -= Time.deltaTime;
         if(timeToDelete <= 0)
         {
-            timeToDelete = 3 - timetoSpanD;
+            timeToDelete = 3 - timeToSpawnDecrease;
         }
     }
 }
