@@ -38,7 +38,7 @@ public class PortalCourseSpawner : MonoBehaviour
             {
                 lastBlock = Instantiate(block[1], new Vector3(currentX + 4.6f, 1.3f, 0), Quaternion.identity);
                 currentX += spacing;
-                GameObject block2 = Instantiate(block[1], new Vector3(currentX + 4.6f, 1.3f, 0), Quaternion.identity);
+                Instantiate(block[1], new Vector3(currentX + 4.6f, 1.3f, 0), Quaternion.identity);
                 // The gap shifts the running rotation by 135 before this step's tilt is added.
                 rotation += 135;
             }
